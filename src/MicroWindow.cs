@@ -48,7 +48,7 @@ namespace MicroGame
             graphics = CreateGraphics();
 
             // find application path
-            applicationPath = Path.GetDirectoryName(Application.ExecutablePath) + '\\';
+            applicationPath = Path.GetDirectoryName(Application.ExecutablePath) + Path.DirectorySeparatorChar;
 
             // launch game
             Main();
@@ -148,7 +148,7 @@ namespace MicroGame
 
         public Point MousePosition { get { return mousePosition; } }
         public Graphics Graphics { get { return graphics; } }
-        public string AssetsDirectory { get { return applicationPath + "assets\\"; } }
+        public string AssetsDirectory { get { return applicationPath + "assets" + Path.DirectorySeparatorChar; } }
 
         public Bitmap LoadBitmap(String name)
         {
