@@ -136,7 +136,7 @@ namespace MicroGame
                     playerLife -= 10;
                     toDestroy.Add(b);
                 }
-                else if (b.position.X < 50 || b.position.X > 690 || b.position.Y < 50 || b.position.Y > 530)
+                else if (b.position.X < -50 || b.position.X > 690 || b.position.Y < -50 || b.position.Y > 530)
                     toDestroy.Add(b);
             }
 
@@ -160,7 +160,7 @@ namespace MicroGame
                         toDestroy2.Add(tr);
                     }
                 }
-                if (b.position.X < 50 || b.position.X > 690 || b.position.Y < 50 || b.position.Y > 530)
+                if (b.position.X < -50 || b.position.X > 690 || b.position.Y < -50 || b.position.Y > 530)
                     toDestroy.Add(b);
             }
 

@@ -152,6 +152,19 @@ namespace MicroGame.Tests
         }
 
         [Fact]
+        public void PlayerBulletReachesAnEnemyAtTheLeftEdge()
+        {
+            using (MicroWindow window = NewWindow())
+            {
+                Game game = StartGame(window);
+                Point p = game.player.Position;
+                Bullet b = FireAt(window, game, 0, p.Y);
+
+                Assert.Empty(PlaceEnemy(window, game, new Point(0, (int)b.position.Y)));
+            }
+        }
+
+        [Fact]
         public void EnemiesSpawnEverFasterAndChaseThePlayer()
         {
             using (MicroWindow window = NewWindow())
