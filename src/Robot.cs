@@ -90,7 +90,7 @@ namespace MicroGame
             int dy = p.Y - position.Y;
             // Atan2 gives 0 for facing right; adding 90 makes 0 mean facing up, matching the
             // sprite.
-            Angle = (int)(Math.Atan2((double)dy, (double)dx) * 180 / Math.PI) + 90;
+            Angle = (int)(Math.Atan2(dy, dx) * 180 / Math.PI) + 90;
         }
 
         public bool Colides(Bullet b)

@@ -23,7 +23,7 @@ namespace MicroGame
             // The loop is inclusive, making one frame beyond the count.
             for (int i = 0; i <= nSteps; ++i)
             {
-                Bitmap c = SpriteHelper.RotateBitmap(b, (Single) (i * angleStep));
+                Bitmap c = SpriteHelper.RotateBitmap(b, i * angleStep);
                 AddFrame(new Sprite(c) );
             }
         }
@@ -35,8 +35,7 @@ namespace MicroGame
             angle %= 360;
             if (angle < 0)
                 angle += 360;
-            int k = angle % 360;
-            int frame = k / angleStep;
+            int frame = angle / angleStep;
             SetCurrentFrame(frame);
 
         }
@@ -47,8 +46,7 @@ namespace MicroGame
             if (angle < 0)
                 angle += 360;
 
-            int k = angle % 360;
-            int frame = k / angleStep;
+            int frame = angle / angleStep;
             // Rounds down to a step multiple, e.g. 100 becomes 98 with a 7 degree step.
             return frame * angleStep;
         }
