@@ -146,7 +146,7 @@ namespace MicroGame
             toDestroy.Clear();
 
 
-            List<EvilRobot> toDestroy2 = new List<EvilRobot> ();
+            List<EvilRobot> robotsToDestroy = new List<EvilRobot> ();
             foreach (Bullet b in playerBullets)
             {
                 b.Update();
@@ -157,7 +157,7 @@ namespace MicroGame
                     {
                         debris.Add(tr.Position);
                         toDestroy.Add(b);
-                        toDestroy2.Add(tr);
+                        robotsToDestroy.Add(tr);
                     }
                 }
                 if (b.position.X < -50 || b.position.X > 690 || b.position.Y < -50 || b.position.Y > 530)
@@ -167,8 +167,8 @@ namespace MicroGame
             foreach (Bullet b in toDestroy)
                 playerBullets.Remove(b);
 
-            foreach (EvilRobot b in toDestroy2)
-                robots.Remove(b);
+            foreach (EvilRobot r in robotsToDestroy)
+                robots.Remove(r);
 
             // Life must fall below zero, so 100 life survives ten hits and the eleventh ends the
             // game.
